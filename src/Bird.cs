@@ -1,0 +1,97 @@
+using System;
+using System.Reflection;
+using System.Text;
+using System.Web;
+using System.Collections.Specialized;
+
+namespace valrevo.util
+{
+    /// <summary>
+    /// 驱鸟
+    /// 一个实体对像方法
+    /// </summary>
+    public class Bird
+    {
+        public Bird()
+        {
+        }
+
+        public static string dump(string[] data)
+        {
+            if (data == null)
+            {
+                return "NULL";
+            }
+            StringBuilder sb = new StringBuilder();
+            int n = data.Length;
+            sb.Append("Array(").Append(n).Append("){");
+            for (int i = 0; i < n; i++)
+            {
+                sb.Append("<br />");
+                // A null element throws here, whereas the two-dimensional dump shows null cells as
+                // length 0.
+                sb.Append(nbsp()).Append("[ ").Append(i).Append(" ]").Append(" => ").Append("string(").Append(data[i].Length).Append(")&nbsp; ").Append(data[i]).Append("\r\n");
+
+            }
+            sb.Append("<br />}");
+            return sb.ToString();
+        }
+
+        public static string dump(string[,] data)
+        {
+            if (data == null)
+            {
+                return "NULL";
+            }
+            int cols = data.GetLength(1);
+            // Rows are derived from the total. A 2x3 array gives 6 / 3 = 2.
+            int rows = data.Length / cols;
+            StringBuilder sb = new StringBuilder();
+            sb.Append("Array(").Append(rows).Append("){");
+            for (int i = 0; i < rows; i++)
+            {
+                sb.Append("<br />").Append(nbsp()).Append("[").Append(i).Append("] => array(").Append(cols).Append("){");
+                for (int j = 0; j < cols; j++)
+                {
+                    // A null cell prints as string(0) with an empty value.
+                    sb.Append("<br />").Append(nbsp()).Append(nbsp()).Append("[ ").Append(j).Append(" ]").Append(" => ").Append("string(").Append(data[i, j] == null ? "0" : data[i, j].Length.ToString()).Append(")&nbsp; ").Append(data[i, j]).Append("\r\n");
+                }
+                sb.Append("<br />").Append(nbsp()).Append("}");
+            }
+            sb.Append("<br />}");
+            return sb.ToString();
+        }
+        /// <summary>
+        /// entity must not be null. Only public properties are listed, and values are written into
+        /// the HTML unescaped.
+        /// </summary>
+        public static string dump(Object entity)
+        {
+            StringBuilder sb = new StringBuilder();
+            Type mytype = entity.GetType();
+
+            NameValueCollection postMap = new NameValueCollection();
+            PropertyInfo[] props = mytype.GetProperties();
+
+            sb.Append("").Append(entity.ToString()).Append(" {<br />");
+
+            PropertyInfo prop;
+            Object val;
+            foreach (PropertyInfo item in props)
+            {
+                prop = (PropertyInfo)item;
+                val = prop.GetValue(entity, null);
+                sb.Append(nbsp()).Append((prop.Name)).Append(" => ").Append(val == null ? "NULL" : val.ToString()).Append("<br />");
+            }
+            sb.Append("}");
+
+            return sb.ToString();
+        }
+
+        private static String nbsp()
+        {
+            // Twelve non-breaking spaces make up one indent level.
+            return "&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;";
+        }
+    }
+}
