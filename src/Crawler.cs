@@ -226,7 +226,7 @@ namespace valrevo.util
                 //初始化Http请求
                 req = (HttpWebRequest)WebRequest.Create(url);
                 req.Method = "HEAD";
-                req.AllowAutoRedirect = true;
+                req.AllowAutoRedirect = false;
                 req.Timeout = 50000;                            //超时时间
                 req.Referer = url;
                 req.ContentType = "application/x-www-form-urlencoded ";

@@ -251,7 +251,7 @@ namespace valrevo.util
 
         public static int RandomNumber()
         {
-            Random ran = new Random(1000);
+            Random ran = new Random();
             return ran.Next();
         }
 
