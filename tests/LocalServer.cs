@@ -1,0 +1,89 @@
+using System;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+
+namespace valrevo.util.Tests
+{
+    /// <summary>
+    /// A web server on 127.0.0.1 with a few fixed pages, started by each test that needs HTTP.
+    /// </summary>
+    public class LocalServer : IDisposable
+    {
+        public static readonly string Page = "<html><title>你好</title><body>生成</body></html>";
+
+        private readonly HttpListener listener = new HttpListener();
+
+        public readonly string Url;
+
+        public LocalServer()
+        {
+            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            Url = "http://127.0.0.1:" + port + "/";
+            listener.Prefixes.Add(Url);
+            listener.Start();
+            Thread thread = new Thread(Listen);
+            thread.IsBackground = true;
+            thread.Start();
+        }
+
+        private void Listen()
+        {
+            while (listener.IsListening)
+            {
+                HttpListenerContext context;
+                try
+                {
+                    context = listener.GetContext();
+                }
+                catch (Exception)
+                {
+                    return;
+                }
+                Serve(context.Request, context.Response);
+            }
+        }
+
+        private static void Serve(HttpListenerRequest request, HttpListenerResponse response)
+        {
+            byte[] body = new byte[0];
+            switch (request.Url.AbsolutePath)
+            {
+                case "/gbk":
+                    response.ContentType = "text/html; charset=gbk";
+                    body = Encoding.GetEncoding("gbk").GetBytes(Page);
+                    break;
+                case "/nocharset":
+                    response.ContentType = "text/html";
+                    body = Encoding.GetEncoding("gbk").GetBytes(Page);
+                    break;
+                case "/redirect":
+                    response.StatusCode = 302;
+                    response.RedirectLocation = "/final";
+                    break;
+                case "/final":
+                    response.ContentType = "text/html; charset=utf-8";
+                    body = Encoding.UTF8.GetBytes("final");
+                    break;
+                default:
+                    response.StatusCode = 404;
+                    break;
+            }
+            if (request.HttpMethod != "HEAD")
+            {
+                response.ContentLength64 = body.Length;
+                response.OutputStream.Write(body, 0, body.Length);
+            }
+            response.Close();
+        }
+
+        public void Dispose()
+        {
+            listener.Close();
+        }
+    }
+}
