@@ -66,8 +66,6 @@ namespace valrevo.util.Tests
                     response.RedirectLocation = "/final";
                     break;
                 case "/final":
-                    response.ContentType = "text/html; charset=utf-8";
-                    body = Encoding.UTF8.GetBytes("final");
                     break;
                 default:
                     response.StatusCode = 404;
