@@ -32,6 +32,7 @@ namespace valrevo.util.Tests
             Encoding gbk = Encoding.GetEncoding("gbk");
             Assert.Equal(1, FileHelper.Write(At("g.htm"), "你好"));
             Assert.Equal(gbk.GetBytes("你好"), File.ReadAllBytes(At("g.htm")));
+            Assert.Equal("你好", FileHelper.Read(At("g.htm")));
 
             FileHelper.Write(At("u.txt"), "a", Encoding.UTF8);
             FileHelper.Write(At("u.txt"), "b", true, Encoding.UTF8);
@@ -59,6 +60,9 @@ namespace valrevo.util.Tests
             File.WriteAllText(At("p.asp"), "<%\r\n' note\r\n'' kept\r\n\r\nx = 1\r\n%>\r\n", Encoding.Default);
             FileHelper.RemoveNotesOfAsp(At("p.asp"));
             Assert.Equal("<%\r\n'' kept\r\nx = 1\r\n%>\r\n", File.ReadAllText(At("p.asp"), Encoding.Default));
+            File.WriteAllText(At("p.txt"), "' note\r\n");
+            FileHelper.RemoveNotesOfAsp(At("p.txt"));
+            Assert.Equal("' note\r\n", File.ReadAllText(At("p.txt")));
         }
 
         [Fact]

@@ -19,14 +19,14 @@ namespace valrevo.util.Tests
             Assert.Equal("900150983CD24FB0D6963F7D28E17F72", Encrypt.Md5_32_Upper("abc"));
             Assert.Equal("900150983cd24fb0d6963f7d28e17f72", Encrypt.Md5_32_Lower("abc"));
             Assert.Equal("900150983cd24fb0d6963f7d28e17f72", Encrypt.GetCacheKey(" ABC "));
-            Assert.Equal("", Encrypt.GetCacheKey(""));
+            Assert.Equal("", Encrypt.GetCacheKey(null));
         }
 
         [Fact]
         public void JScriptBuildsSnippets()
         {
-            Assert.Equal("<script type=\"text/javascript\">\r\nx\r\n</script>", JScript.Append2Head("x"));
-            Assert.Equal("alert(\"hi\");\r\nhistory.back();\r\n", JScript.AlertWithBack("hi"));
+            Assert.Equal("<script type=\"text/javascript\">\r\nalert(\"hi\");\r\nhistory.back();\r\n\r\n</script>",
+                JScript.Append2Head(JScript.AlertWithBack("hi")));
             Assert.Equal("window.location.href = '/x'\r\n", JScript.LocaltionHref("/x"));
         }
 

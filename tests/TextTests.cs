@@ -38,6 +38,7 @@ namespace valrevo.util.Tests
             Assert.False(Text.IsContain("B", "abc"));
             Assert.Equal("www.a.com:81", Text.Domain("http://www.a.com:81/x"));
             Assert.Equal("", Text.Domain("bad"));
+            Assert.Equal("192.168.1.*", Text.IP("192.168.1.1", 1));
             Assert.Equal("192.168.*.*", Text.IP("192.168.1.1", 2));
             Assert.Equal("ab，", Text.RemoveChineseCharacters("a你好b，"));
             Assert.Equal("%41%e4%b8%ad", Text.UrlEncode("A中", Encoding.UTF8));
