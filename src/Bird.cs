@@ -28,9 +28,8 @@ namespace valrevo.util
             for (int i = 0; i < n; i++)
             {
                 sb.Append("<br />");
-                // A null element throws here, whereas the two-dimensional dump shows null cells as
-                // length 0.
-                sb.Append(nbsp()).Append("[ ").Append(i).Append(" ]").Append(" => ").Append("string(").Append(data[i].Length).Append(")&nbsp; ").Append(data[i]).Append("\r\n");
+                // A null element prints as string(0) with an empty value, as in the two-dimensional dump.
+                sb.Append(nbsp()).Append("[ ").Append(i).Append(" ]").Append(" => ").Append("string(").Append(data[i] == null ? "0" : data[i].Length.ToString()).Append(")&nbsp; ").Append(data[i]).Append("\r\n");
 
             }
             sb.Append("<br />}");

@@ -80,9 +80,9 @@ namespace valrevo.util
                 req.UserAgent = "Mozilla/5.0 (Windows NT 5.2; rv:2.0) Gecko/20100101 Firefox/4.0";
                 req.Accept = "text/html,application/xhtml+xml,application/xml;q=0.9,*/*;q=0.8";
                 req.Headers.Add("Accept-Language", "zh-cn,zh;q=0.5");
-                // Only deflate is offered. The stream is read undecoded because
-                // AutomaticDecompression is not set.
+                // Only deflate is offered, and AutomaticDecompression inflates a deflate reply.
                 req.Headers.Add("Accept-Encoding", "deflate");
+                req.AutomaticDecompression = DecompressionMethods.Deflate;
                 req.Headers.Add("Accept-Charset", "GB2312,utf-8;q=0.7,*;q=0.7");
                 req.Headers.Set("Pragma", "no-cache");
                 req.Headers.Set("Cache-Control", "no-cache");
@@ -253,7 +253,7 @@ namespace valrevo.util
                 return string.Empty;
             }
 
-            if (uri.StartsWith("http://")) { return uri; }
+            if (uri.StartsWith("http://") || uri.StartsWith("https://")) { return uri; }
 
             // http://google.com/abc/   /e.com -->  http://google.com/e.com
             // http://google.com/abc/   e.com  -->  http://google.com/abc/e.com
@@ -261,8 +261,9 @@ namespace valrevo.util
             // http://yahoo.com/abc/d.php ../e.com  -->  http://yahoo.com/e.com
             // http://360.com/efg       ../e.com    -->  http://360.com/e.com
 
-            string[] urls = url.Replace("http://", "").Split('/');
-            string full = "http://" + urls[0];
+            string scheme = url.StartsWith("https://") ? "https://" : "http://";
+            string[] urls = url.Replace(scheme, "").Split('/');
+            string full = scheme + urls[0];
             int urlcount = urls.Length;
 
             if (uri.StartsWith("/"))
@@ -271,12 +272,13 @@ namespace valrevo.util
             }
             else if (uri.StartsWith("../"))
             {
-                for (int i = 1; i < urlcount - 2; i++)
+                // Each leading "../" removes one more directory from the base.
+                int up = Regex.Matches(uri, @"\G\.\./").Count;
+                for (int i = 1; i < urlcount - 1 - up; i++)
                 {
                     full = full + "/" + urls[i];
                 }
-                // Removes every "..", not only the first, so "../../x" becomes "//x".
-                full += uri.Replace("..", "");
+                full += "/" + uri.Substring(3 * up);
             }
             else if (uri.StartsWith("./"))
             {

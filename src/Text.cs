@@ -113,7 +113,7 @@ namespace valrevo.util
         {
             // Script blocks go first so their content is not left behind once the tag pattern
             // below strips the tags around it.
-            html = System.Text.RegularExpressions.Regex.Replace(html, @"<script[^>]*?>.*?</script>", "", System.Text.RegularExpressions.RegexOptions.IgnoreCase | System.Text.RegularExpressions.RegexOptions.Multiline);
+            html = System.Text.RegularExpressions.Regex.Replace(html, @"<script[^>]*?>.*?</script>", "", System.Text.RegularExpressions.RegexOptions.IgnoreCase | System.Text.RegularExpressions.RegexOptions.Singleline);
             html = System.Text.RegularExpressions.Regex.Replace(html, @"<(.[^>]*)>", "", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
             // A line break is dropped together with the whitespace after it. A bare "\r\n" is
             // removed further down.

@@ -1,4 +1,6 @@
 using System;
+using System.IO;
+using System.IO.Compression;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -60,6 +62,16 @@ namespace valrevo.util.Tests
                 case "/nocharset":
                     response.ContentType = "text/html";
                     body = Encoding.GetEncoding("gbk").GetBytes(Page);
+                    break;
+                case "/deflate":
+                    response.AddHeader("Content-Encoding", "deflate");
+                    MemoryStream packed = new MemoryStream();
+                    using (DeflateStream deflate = new DeflateStream(packed, CompressionMode.Compress))
+                    {
+                        byte[] page = Encoding.GetEncoding("gbk").GetBytes(Page);
+                        deflate.Write(page, 0, page.Length);
+                    }
+                    body = packed.ToArray();
                     break;
                 case "/redirect":
                     response.StatusCode = 302;

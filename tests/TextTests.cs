@@ -13,7 +13,7 @@ namespace valrevo.util.Tests
         {
             Assert.Equal("ab", Text.FilterHtmlTags("<p>a<br/>b</p>"));
             Assert.Equal("x < y", Text.RemoveHtmlTags("<b>x</b> < y"));
-            Assert.Equal("a & b c d", Text.NoHtmlTags("<script>alert(1)</script><p>a &amp; b&#160;c &lt;d&gt;</p>"));
+            Assert.Equal("a & b c d", Text.NoHtmlTags("<script>\nalert(1)\n</script><p>a &amp; b&#160;c &lt;d&gt;</p>"));
             Assert.Equal("&lt;a href=&#34;x&#34;&gt;'&", Text.SafeHtml("<a href=\"x\">'&"));
             Assert.Equal("&lt;&#39;&#34;&gt;", Text.ReplaceHtmlTags("<'\">"));
             Assert.Equal("<'\">", Text.UnReplaceHtmlTags("&lt;&#39;&#34;&gt;"));

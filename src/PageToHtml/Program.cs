@@ -147,9 +147,12 @@ namespace PageToHtml
                 Console.WriteLine("[ × ]--->[ " + url + " ] ... 网页下载失败");
                 return;
             }
-            // Elapsed runs on pool threads. A slow download can overlap the next tick, so the same
-            // path may be written concurrently.
-            FileHelper.Write(path, content);                //需要之存下来的html文件路径
+            // Elapsed runs on pool threads. A slow download can overlap the next tick, so writes to
+            // the same item's path take turns.
+            lock (t.Item)
+            {
+                FileHelper.Write(path, content);            //需要之存下来的html文件路径
+            }
             Console.WriteLine("[ 已生成 ]--->[ " + t.Item.url + " ]--->[ " + t.Item.path + " ]");
             Console.WriteLine("[ " + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + " ][ 生成间隔 " + t.Item.time + " 秒 ] ... ");
         }
@@ -217,7 +220,10 @@ namespace PageToHtml
                 return;
             }
 
-            FileHelper.Write(path, content);
+            lock (task)
+            {
+                FileHelper.Write(path, content);
+            }
             Console.WriteLine("[ 已生成 ]--->[ " + task.url + " ]--->[ " + task.path + " ]");
             Console.WriteLine("[ " + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + " ][ 生成间隔 " + task.time + " 秒 ] ... ");
         }
