@@ -15,6 +15,8 @@ namespace valrevo.util.Tests
     {
         public static readonly string Page = "<html><title>你好</title><body>生成</body></html>";
 
+        private static readonly byte[] GbkPage = Encoding.GetEncoding("gbk").GetBytes(Page);
+
         private readonly HttpListener listener = new HttpListener();
 
         public readonly string Url;
@@ -57,19 +59,18 @@ namespace valrevo.util.Tests
             {
                 case "/gbk":
                     response.ContentType = "text/html; charset=gbk";
-                    body = Encoding.GetEncoding("gbk").GetBytes(Page);
+                    body = GbkPage;
                     break;
                 case "/nocharset":
                     response.ContentType = "text/html";
-                    body = Encoding.GetEncoding("gbk").GetBytes(Page);
+                    body = GbkPage;
                     break;
                 case "/deflate":
                     response.AddHeader("Content-Encoding", "deflate");
                     MemoryStream packed = new MemoryStream();
                     using (DeflateStream deflate = new DeflateStream(packed, CompressionMode.Compress))
                     {
-                        byte[] page = Encoding.GetEncoding("gbk").GetBytes(Page);
-                        deflate.Write(page, 0, page.Length);
+                        deflate.Write(GbkPage, 0, GbkPage.Length);
                     }
                     body = packed.ToArray();
                     break;
