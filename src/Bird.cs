@@ -2,7 +2,6 @@ using System;
 using System.Reflection;
 using System.Text;
 using System.Web;
-using System.Collections.Specialized;
 
 namespace valrevo.util
 {
@@ -69,18 +68,15 @@ namespace valrevo.util
             StringBuilder sb = new StringBuilder();
             Type mytype = entity.GetType();
 
-            NameValueCollection postMap = new NameValueCollection();
             PropertyInfo[] props = mytype.GetProperties();
 
-            sb.Append("").Append(entity.ToString()).Append(" {<br />");
+            sb.Append(entity.ToString()).Append(" {<br />");
 
-            PropertyInfo prop;
             Object val;
             foreach (PropertyInfo item in props)
             {
-                prop = (PropertyInfo)item;
-                val = prop.GetValue(entity, null);
-                sb.Append(nbsp()).Append((prop.Name)).Append(" => ").Append(val == null ? "NULL" : val.ToString()).Append("<br />");
+                val = item.GetValue(entity, null);
+                sb.Append(nbsp()).Append(item.Name).Append(" => ").Append(val == null ? "NULL" : val.ToString()).Append("<br />");
             }
             sb.Append("}");
 
