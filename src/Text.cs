@@ -39,7 +39,6 @@ namespace valrevo.util
 
         public static string Cut(string s, int begin, int len)
         {
-            int sl = s.Length;
             // When begin + len runs past the end, the tail from begin is returned instead, e.g.
             // Cut("abcdef", 4, 5) gives "ef". begin must not exceed the length.
             return s.Length >= (begin + len) ? s.Substring(begin, len) : s.Substring(begin);
@@ -200,8 +199,7 @@ namespace valrevo.util
             var matches = Regex.Matches(s, reg, RegexOptions.IgnoreCase | RegexOptions.Compiled);
             foreach (Match match in matches)
             {
-                GroupCollection groups = match.Groups;
-                vals.Add(groups["val"].Value);
+                vals.Add(match.Groups["val"].Value);
             }
             return vals;
         }
@@ -282,7 +280,6 @@ namespace valrevo.util
         /// <returns></returns>
         public static int ToInt32(object s)
         {
-            int n = 0;
             if (s == null)
             {
                 return 0;
@@ -291,8 +288,7 @@ namespace valrevo.util
             {
                 // Convert.ToInt32 rounds doubles to even (2.5 gives 2), while the string "2.5"
                 // fails and gives 0.
-                n = Convert.ToInt32(s);
-                return n;
+                return Convert.ToInt32(s);
             }
             catch
             {
@@ -311,8 +307,7 @@ namespace valrevo.util
             {
                 return n;
             }
-            int dc = 0;
-            dc = ToInt32(s);
+            int dc = ToInt32(s);
             // A 0 result is accepted only when the text is exactly "0". So "abc" gives n, and "00"
             // also gives n even though it parses as 0.
             if (ToString(s) != "0" && dc == 0)
@@ -390,9 +385,7 @@ namespace valrevo.util
             // missing group gives "".
             foreach (Match match in matches)
             {
-                GroupCollection groups = match.Groups;
-                string value = groups[name].Value;
-                return value;
+                return match.Groups[name].Value;
             }
             return def;
         }
@@ -406,8 +399,7 @@ namespace valrevo.util
         /// <returns></returns>
         public static string getAttributeValue(string s, string name, string def)
         {
-            String s1 = string.Empty;
-            s1 = getAttributeValue(s, name);
+            string s1 = getAttributeValue(s, name);
             // An empty attribute value cannot be told apart from a missing one, so both give def.
             return string.Empty == s1 ? def : s1;
         }
@@ -430,9 +422,7 @@ namespace valrevo.util
 
                 foreach (Match match in matches)
                 {
-                    GroupCollection groups = match.Groups;
-                    string value = groups["val"].Value;
-                    return value;
+                    return match.Groups["val"].Value;
                 }
             }
             return string.Empty;
