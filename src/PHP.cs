@@ -12,10 +12,8 @@ namespace valrevo.util
             public static long Time()
             {
                 DateTime d = new System.DateTime(1970, 1, 1);
-                // Whole seconds since 1970-01-01 UTC, at 10,000,000 ticks per second.
-                long ret = (DateTime.UtcNow.Ticks - d.Ticks) / 10000000;
-
-                return ret;
+                // Whole seconds since 1970-01-01 UTC.
+                return (DateTime.UtcNow.Ticks - d.Ticks) / TimeSpan.TicksPerSecond;
             }
 
     }
