@@ -33,8 +33,6 @@ namespace PageToHtml
 
             //超时处理
             timer.Elapsed += new System.Timers.ElapsedEventHandler(ChangeTitle);
-            // Duplicates the AutoReset set above; the title timer fires every second until exit.
-            timer.AutoReset = true;
 
             //开启定时器
             timer.Start();
@@ -171,10 +169,8 @@ namespace PageToHtml
 
                 //获取该程序集的可执行文件的路径
 
-                RegistryKey LocalMachine = Registry.LocalMachine;
-
                 //打开注册表中相应的键 rKey
-                rKey = LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\Run", true);
+                rKey = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\Run", true);
 
                 // Any autostart value other than 1 removes the Run entry, so turning the option
                 // off in the config takes effect on the next start.
@@ -237,10 +233,10 @@ namespace PageToHtml
         public static List<ItemModel> GetDataList(string XmlFile)
         {
             List<ItemModel> o = new List<ItemModel>();
-            XmlDocument xmlFile = new XmlDocument();
-            xmlFile.Load(XmlFile);
+            XmlDocument xmlDoc = new XmlDocument();
+            xmlDoc.Load(XmlFile);
 
-            XmlNode RootNode = xmlFile.SelectSingleNode("/config");
+            XmlNode RootNode = xmlDoc.SelectSingleNode("/config");
             if (RootNode != null)
             {
                 // If the root exists but has no autostart attribute, this throws a
@@ -248,7 +244,7 @@ namespace PageToHtml
                 AutoStart = Text.ToInt32( RootNode.Attributes["autostart"].Value);
             }
 
-            XmlNodeList xnl = xmlFile.SelectNodes("/config/item");
+            XmlNodeList xnl = xmlDoc.SelectNodes("/config/item");
             foreach (XmlNode xn in xnl)
             {
                 // All four attributes are required. A missing one throws and aborts loading the
