@@ -125,7 +125,7 @@ namespace valrevo.util
             Stream resStream = null;
             StreamReader sr = null;
 
-            string encodings = "";
+            string charset = "";
 
             try
             {
@@ -139,25 +139,25 @@ namespace valrevo.util
                 {
                     return "";
                 }
-                string adjcontent = res.Headers["Content-Type"];
+                string contentType = res.Headers["Content-Type"];
 
 
                 // With no Content-Type header, ToLower throws on null and the method returns "".
-                if (adjcontent.ToLower().IndexOf("charset") == -1)
+                if (contentType.ToLower().IndexOf("charset") == -1)
                 {
-                    adjcontent = "";
+                    contentType = "";
                 }
 
-                if (adjcontent != "")
+                if (contentType != "")
                 {
-                    string[] adjcontents = Regex.Split(adjcontent, ";");
-                    for (int i = 0; i < adjcontents.Length; i++)
+                    string[] contentTypeParts = Regex.Split(contentType, ";");
+                    for (int i = 0; i < contentTypeParts.Length; i++)
                     {
-                        if (adjcontents[i].ToLower().IndexOf("charset") > -1)
+                        if (contentTypeParts[i].ToLower().IndexOf("charset") > -1)
                         {
                             // For "text/html; charset=utf-8" this takes "utf-8". A quoted or
                             // unknown charset makes GetEncoding throw, which returns "".
-                            encodings = Regex.Split(adjcontents[i], "=")[1];
+                            charset = Regex.Split(contentTypeParts[i], "=")[1];
                             break;
                         }
                     }
@@ -166,7 +166,7 @@ namespace valrevo.util
 
 
                 // Without a charset the machine's default ANSI code page decodes the body.
-                sr = (encodings == "") ? new StreamReader(resStream, Encoding.Default) : new StreamReader(resStream, Encoding.GetEncoding(encodings));
+                sr = (charset == "") ? new StreamReader(resStream, Encoding.Default) : new StreamReader(resStream, Encoding.GetEncoding(charset));
 
                 html = sr.ReadToEnd();
             }

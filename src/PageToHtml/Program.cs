@@ -232,7 +232,7 @@ namespace PageToHtml
         /// <returns></returns>
         public static List<ItemModel> GetDataList(string XmlFile)
         {
-            List<ItemModel> o = new List<ItemModel>();
+            List<ItemModel> items = new List<ItemModel>();
             XmlDocument xmlDoc = new XmlDocument();
             xmlDoc.Load(XmlFile);
 
@@ -253,9 +253,9 @@ namespace PageToHtml
                 string path = xn.Attributes["path"].Value;
                 int time = Text.ToInt32(xn.Attributes["time"].Value);
                 int start = Text.ToInt32(xn.Attributes["start"].Value);
-                o.Add(new ItemModel { url = url, path = path, time = time, start = start });
+                items.Add(new ItemModel { url = url, path = path, time = time, start = start });
             }
-            return o;
+            return items;
         }
     }
 
